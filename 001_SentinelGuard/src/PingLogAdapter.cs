@@ -1,0 +1,26 @@
+using SsAppLogic;
+using Seal;
+using SsDatabase;
+using System.Net.Mail;
+using System.Net.NetworkInformation;
+using System.Security.Principal;
+using System.Windows.Forms;
+using Windows.UI.Notifications;
+using Seal.Slogger;
+using SsSettings;
+using System.Runtime.InteropServices.WindowsRuntime;
+using Windows.Security.Credentials.UI;
+
+
+namespace SentinelGuard
+{
+    /// <summary>
+    /// Log adapter that writes each message unchanged, without the level or caller details the base
+    /// formatter adds.
+    /// </summary>
+    internal class PingLogAdapter : SscLimitLogFileAdapter
+    {
+        public PingLogAdapter(string filename, long min_size, long max_size) : base(filename, min_size, max_size) { }
+        public override string buildMessage(string msg, ELogLevel lebel = default(ELogLevel), string callerMemberName = "", string callerFilePath = "", int callerLineNumber = 0) { return msg; }
+    }
+}
