@@ -5,11 +5,9 @@ using System.Net.Mail;
 using System.Net.NetworkInformation;
 using System.Security.Principal;
 using System.Windows.Forms;
-using Windows.UI.Notifications;
 using Seal.Slogger;
 using SsSettings;
 using System.Runtime.InteropServices.WindowsRuntime;
-using Windows.Security.Credentials.UI;
 
 
 namespace SentinelGuard

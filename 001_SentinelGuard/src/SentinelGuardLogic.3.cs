@@ -203,7 +203,7 @@ namespace SentinelGuard {
                 case ESaveDelimitter.TAB:
                     delimitter = "\t";
                     break;
-                case ESaveDelimitter.COMMA:
+                case ESaveDelimitter.CSV:
                 default:
                     delimitter = ",";
                     break;

@@ -125,7 +125,7 @@ namespace SentinelGuard.Forms
 			Logic.OnFormLoad(this);
 			// Below a Dedicated licence, sound, mail and program execution are shown unticked and
 			// locked. Pressing OK then stores them as false, whatever the settings held before.
-			bool flag = Logic.CheckLicense().RunType >= SsAppLogic.AppLogic.LicenseRunType.Dedicated;
+			bool flag = Logic.CheckLicense().RunType >= Sealed.ELicenseType.Dedicated;
 			cbPopup.Checked = Section.Popup;
 			editPopupTime.Text = Section.PopupTime.ToString();
 			cbSound.Checked = flag && Section.Sound;
