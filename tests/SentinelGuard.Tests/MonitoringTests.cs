@@ -1,22 +1,15 @@
 using System.Linq;
 using System.Windows.Forms;
-using SentinelGuard.Settings;
 using Xunit;
 
 namespace SentinelGuard.Tests
 {
     public class MonitoringTests
     {
-        private static void TwoNodes(LocalSetting data)
-        {
-            data.Targets.TargetNodes.Add(new TargetNode("localhost", "127.0.0.1", "nodeA", "first"));
-            data.Targets.TargetNodes.Add(new TargetNode("", "127.0.0.2", "nodeB", "second"));
-        }
-
         [Fact]
         public void StartMonitorsTheConfiguredNodes()
         {
-            using var window = new Window(TwoNodes);
+            using var window = new Window(Window.TwoNodes);
             window.Run();
 
             var rows = window.Rows();
@@ -31,16 +24,75 @@ namespace SentinelGuard.Tests
         [Fact]
         public void StopEndsARepeatingRun()
         {
-            using var window = new Window(data => { TwoNodes(data); data.Monitoring.ExecutionIntervalMinutes = 1; });
+            using var window = new Window(data => { Window.TwoNodes(data); data.Monitoring.ExecutionIntervalMinutes = 1; });
             window.Click("buttonStart");
             Window.Until(() => window.Logic.GetRecordCount() == 2);
             Assert.Equal(EState.MONITORING, window.Logic.State);
-            Assert.False(window.Do(() => window.Find<Button>("buttonStart").Enabled || window.Find<Button>("buttonOpen").Enabled));
+            Assert.False(window.Do(() => new[] { "buttonStart", "buttonRange", "buttonOpen", "buttonSave", "buttonSaveAs", "buttonFind" }.Any(b => window.Find<Button>(b).Enabled)));
 
             window.Click("buttonStop");
             Assert.Equal(EState.VIEWING, window.Logic.State);
             Assert.True(window.Do(() => window.Find<Button>("buttonStart").Enabled && !window.Find<Button>("buttonStop").Enabled));
             Assert.Equal("VIEWING", window.Do(() => window.Find<Label>("labelState").Text));
+        }
+
+        [Fact]
+        public void StartupOptionsMinimizeTheWindowAndStartMonitoring()
+        {
+            using var window = new Window(data =>
+            {
+                Window.TwoNodes(data);
+                data.Monitoring.StartAtStartup = true;
+                data.Monitoring.MinimizeAtStartup = true;
+            });
+            Window.Until(() => window.Logic.State == EState.VIEWING);
+            Assert.Equal(2, window.Rows().Length);
+            // Without a window manager the X server cannot keep a window minimized, so the state is
+            // read when the window is first shown.
+            Assert.Equal(FormWindowState.Minimized, window.StateWhenShown);
+        }
+
+        private static void Range(Window window, string first, string last)
+        {
+            window.Do(() =>
+            {
+                window.Find<TextBox>("editRangeStart").Text = first;
+                window.Find<TextBox>("editRangeEnd").Text = last;
+            });
+        }
+
+        [Fact]
+        public void MonitorRangeListsEveryAddressOfTheRangeAndKeepsIt()
+        {
+            using var window = new Window();
+            Range(window, "127.0.0.1", "127.0.0.3");
+            window.Run("buttonRange");
+
+            Assert.Equal(new[] { "127.0.0.1", "127.0.0.2", "127.0.0.3" }, window.Rows().Select(r => r[3]));
+            window.Dispose();
+            var general = window.Settings().Data.General;
+            Assert.Equal((0x7F000001u, 0x7F000003u), (general.RangeStartIp, general.RangeEndIp));
+        }
+
+        [Fact]
+        public void ARangeThatCannotBeMonitoredIsRefusedWithAMessage()
+        {
+            using var window = new Window();
+            Range(window, "127.0.0.256", "127.0.0.3");
+            window.ClickLater("buttonRange");
+            var message = window.Dialog("MessageBoxForm");
+            Assert.Equal("Error", window.Do(() => message.Text));
+            window.Do(() => message.Close());
+            Assert.Equal(EState.NONE, window.Logic.State);
+
+            // More than 4096 addresses: the logic throws once monitoring has begun.
+            Range(window, "127.0.0.1", "127.0.32.1");
+            window.ClickLater("buttonRange");
+            message = window.Dialog("MessageBoxForm");
+            window.Do(() => message.Close());
+            Assert.Equal(EState.VIEWING, window.Logic.State);
+            Assert.True(window.Do(() => window.Find<Button>("buttonRange").Enabled && window.Find<Button>("buttonStart").Enabled));
+            Assert.Equal(0, window.Logic.GetRecordCount());
         }
     }
 }

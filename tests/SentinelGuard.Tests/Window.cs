@@ -24,6 +24,7 @@ namespace SentinelGuard.Tests
         public string Folder { get; }
         public SentinelGuardLogic Logic { get; private set; }
         public FormMain Form { get; private set; }
+        public FormWindowState StateWhenShown { get; private set; }
         private readonly Thread UiThread;
 
         static Window()
@@ -61,7 +62,11 @@ namespace SentinelGuard.Tests
                 {
                     Logic = new SentinelGuardLogic(typeof(SentinelGuardLogic).Assembly, Company, "SentinelGuard");
                     Form = new FormMain(Logic);
-                    Form.Shown += (s, e) => loaded.Set();
+                    Form.Shown += (s, e) =>
+                    {
+                        StateWhenShown = Form.WindowState;
+                        loaded.Set();
+                    };
                     Application.Run(Form);
                 }
                 catch (Exception ex)
@@ -101,27 +106,41 @@ namespace SentinelGuard.Tests
             return (T)(form ?? Form).Controls.Find(name, true).Single();
         }
 
-        public void Click(string name)
+        public void Click(string name, Form form = null)
         {
-            Do(() => Find<Button>(name).PerformClick());
+            Do(() => Find<Button>(name, form).PerformClick());
         }
 
         /// <summary>
         /// Clicks without waiting, for a button that opens a modal dialog.
         /// </summary>
-        public void ClickLater(string name)
+        public void ClickLater(string name, Form form = null)
         {
-            Form.BeginInvoke(new Action(() => Find<Button>(name).PerformClick()));
+            Form.BeginInvoke(new Action(() => Find<Button>(name, form).PerformClick()));
         }
 
         /// <summary>
-        /// Waits for an open form whose type is named typeName and hands it over on the UI thread.
+        /// Waits for an open form with this name or type name.
         /// </summary>
-        public Form Dialog(string typeName)
+        public Form Dialog(string name)
         {
             Form found = null;
-            Until(() => (found = Do(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == typeName))) != null);
+            Until(() => (found = Do(() => OpenForms().FirstOrDefault(f => f.Name == name || f.GetType().Name == name))) != null);
             return found;
+        }
+
+        public Form[] OpenForms()
+        {
+            return Do(() => Application.OpenForms.Cast<Form>().ToArray());
+        }
+
+        /// <summary>
+        /// The settings that give two loopback nodes, each with a log file of its own.
+        /// </summary>
+        public static void TwoNodes(LocalSetting data)
+        {
+            data.Targets.TargetNodes.Add(new TargetNode("localhost", "127.0.0.1", "nodeA", "first"));
+            data.Targets.TargetNodes.Add(new TargetNode("", "127.0.0.2", "nodeB", "second"));
         }
 
         public void Run(string button = "buttonStart")
