@@ -70,7 +70,7 @@ namespace Seal.STranslator
         }
 
         /// <summary>
-        /// Translates the texts of the form and of every control and menu item on it.
+        /// Translates the texts of the form, of every control on it and of list columns.
         /// </summary>
         public void tr_controls(Form form)
         {
@@ -83,21 +83,11 @@ namespace Seal.STranslator
             foreach (Control control in controls)
             {
                 control.Text = tr(control.Text);
-                if (control is ToolStrip strip) translate(strip.Items);
                 if (control is ListView list)
                 {
                     foreach (ColumnHeader column in list.Columns) column.Text = tr(column.Text);
                 }
                 translate(control.Controls);
-            }
-        }
-
-        private void translate(ToolStripItemCollection items)
-        {
-            foreach (ToolStripItem item in items)
-            {
-                item.Text = tr(item.Text);
-                if (item is ToolStripDropDownItem drop) translate(drop.DropDownItems);
             }
         }
     }

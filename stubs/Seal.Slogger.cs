@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Runtime.CompilerServices;
-using System.Text;
 
 namespace Seal.Slogger
 {
@@ -58,7 +57,7 @@ namespace Seal.Slogger
             {
                 var folder = Path.GetDirectoryName(FileName);
                 if (!string.IsNullOrEmpty(folder)) Directory.CreateDirectory(folder);
-                File.AppendAllText(FileName, line + Environment.NewLine, Encoding.UTF8);
+                File.AppendAllText(FileName, line + Environment.NewLine);
                 afterWrite();
             }
             return true;
