@@ -177,9 +177,13 @@ namespace SentinelGuard
 			labelState.Text = Logic.tr(state.ToString());
 		}
 
+		/// <summary>
+		/// Reading counts two line-end characters a line, so on a file with one the count can pass
+		/// the whole.
+		/// </summary>
 		private void OnFormProgress(long numerator, long denominator)
 		{
-			progressBar.Value = (int)Math.Min(100, numerator * 100 / Math.Max(1, denominator));
+			progressBar.Value = (int)Math.Min(100, numerator * 100 / denominator);
 		}
 
 		private void OnPingView(object sender, PingResultEventArg result)
@@ -315,15 +319,12 @@ namespace SentinelGuard
 			return Task.Run(() => Logic.SaveAsFile(filename));
 		}
 
-		private void OnButtonOKAlert(object sender, EventArgs e)
+		/// <summary>
+		/// Edits the OK alert from its button and the NG alert from the other.
+		/// </summary>
+		private void OnButtonAlert(object sender, EventArgs e)
 		{
-			using FormAlert formAlert = new FormAlert(Logic, true);
-			formAlert.ShowDialog(this);
-		}
-
-		private void OnButtonNGAlert(object sender, EventArgs e)
-		{
-			using FormAlert formAlert = new FormAlert(Logic, false);
+			using FormAlert formAlert = new FormAlert(Logic, sender == buttonOKAlert);
 			formAlert.ShowDialog(this);
 		}
 
@@ -550,13 +551,13 @@ namespace SentinelGuard
 			buttonOKAlert.TabIndex = 3;
 			buttonOKAlert.Text = "OK alert";
 			buttonOKAlert.UseVisualStyleBackColor = true;
-			buttonOKAlert.Click += OnButtonOKAlert;
+			buttonOKAlert.Click += OnButtonAlert;
 			buttonNGAlert.Name = "buttonNGAlert";
 			buttonNGAlert.Size = new System.Drawing.Size(90, 24);
 			buttonNGAlert.TabIndex = 4;
 			buttonNGAlert.Text = "NG alert";
 			buttonNGAlert.UseVisualStyleBackColor = true;
-			buttonNGAlert.Click += OnButtonNGAlert;
+			buttonNGAlert.Click += OnButtonAlert;
 			layoutFind.Controls.Add(labelKeywords);
 			layoutFind.Controls.Add(listKeywords);
 			layoutFind.Controls.Add(buttonAdd);
