@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Net;
-using SentinelGuard.Settings;
 using Xunit;
 
 namespace SentinelGuard.Tests
@@ -37,8 +35,7 @@ namespace SentinelGuard.Tests
                 data.NGAlert.NoRepeat = ngNoRepeat;
                 data.NGAlert.UntilCounter = untilCounter;
             });
-            var node = new TargetNode("localhost", "127.0.0.1", "nodeA", "");
-            var target = new PingTarget(node, window.Folder, "%NODE%-", "yyyyMMdd", "Ping", ".log", IPAddress.Loopback);
+            var target = window.Target();
             var reported = new List<PingResultEventArg>();
             window.Logic.OnPingReport += (sender, result) => reported.Add(result);
 

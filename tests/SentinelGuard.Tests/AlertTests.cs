@@ -7,7 +7,6 @@ using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using SentinelGuard.Settings;
 using Xunit;
 
 namespace SentinelGuard.Tests
@@ -19,9 +18,7 @@ namespace SentinelGuard.Tests
         /// </summary>
         private static void ReportFailure(Window window)
         {
-            var node = new TargetNode("localhost", "127.0.0.1", "nodeA", "first");
-            var target = new PingTarget(node, window.Folder, "%NODE%-", "yyyyMMdd", "Ping", ".log", IPAddress.Loopback);
-            window.Logic.PingResult(window.Logic, new PingResultEventArg(EPingResult.Failure, "TimedOut", target));
+            window.Logic.PingResult(window.Logic, new PingResultEventArg(EPingResult.Failure, "TimedOut", window.Target()));
         }
 
         [Fact]

@@ -135,6 +135,15 @@ namespace SentinelGuard.Tests
         }
 
         /// <summary>
+        /// A target for 127.0.0.1 as the program builds one for its first node, with counters of its own.
+        /// </summary>
+        public PingTarget Target()
+        {
+            var node = new TargetNode("localhost", "127.0.0.1", "nodeA", "first");
+            return new PingTarget(node, Folder, "%NODE%-", "yyyyMMdd", "Ping", ".log", System.Net.IPAddress.Loopback);
+        }
+
+        /// <summary>
         /// The settings that give two loopback nodes, each with a log file of its own.
         /// </summary>
         public static void TwoNodes(LocalSetting data)
