@@ -267,19 +267,28 @@ namespace SentinelGuard
 		{
 			SecPreserve preserve = Logic.LocalSettings.Data.Preserve;
 			using OpenFileDialog openFileDialog = new OpenFileDialog();
-			openFileDialog.FileName = preserve.PreviousOpenFile;
-			if (!string.IsNullOrEmpty(preserve.PreviousOpenFile))
-			{
-				openFileDialog.InitialDirectory = Path.GetDirectoryName(preserve.PreviousOpenFile);
-			}
-			openFileDialog.Filter = Logic.tr("Log file(*.log;*.csv;*.txt)|*.log;*.csv;*.txt|All files|*.*");
-			openFileDialog.Title = Logic.tr("Open log file");
 			openFileDialog.CheckFileExists = true;
-			if (openFileDialog.ShowDialog(this) == DialogResult.OK)
+			string file = AskFile(openFileDialog, preserve.PreviousOpenFile, Logic.tr("Log file(*.log;*.csv;*.txt)|*.log;*.csv;*.txt|All files|*.*"), Logic.tr("Open log file"));
+			if (file != null)
 			{
-				preserve.PreviousOpenFile = openFileDialog.FileName;
-				OpenLogFile(openFileDialog.FileName);
+				preserve.PreviousOpenFile = file;
+				OpenLogFile(file);
 			}
+		}
+
+		/// <summary>
+		/// Shows the dialog from the file chosen last time; the chosen file, or null when cancelled.
+		/// </summary>
+		private string AskFile(FileDialog fileDialog, string previous, string filter, string title)
+		{
+			fileDialog.FileName = previous;
+			if (!string.IsNullOrEmpty(previous))
+			{
+				fileDialog.InitialDirectory = Path.GetDirectoryName(previous);
+			}
+			fileDialog.Filter = filter;
+			fileDialog.Title = title;
+			return (fileDialog.ShowDialog(this) == DialogResult.OK) ? fileDialog.FileName : null;
 		}
 
 		/// <summary>
@@ -300,17 +309,11 @@ namespace SentinelGuard
 		{
 			SecPreserve preserve = Logic.LocalSettings.Data.Preserve;
 			using SaveFileDialog saveFileDialog = new SaveFileDialog();
-			saveFileDialog.FileName = preserve.PreviousSaveFile;
-			if (!string.IsNullOrEmpty(preserve.PreviousSaveFile))
+			string file = AskFile(saveFileDialog, preserve.PreviousSaveFile, Logic.tr("Log file(*.log)|*.log|All files|*.*"), Logic.tr("Save log file as"));
+			if (file != null)
 			{
-				saveFileDialog.InitialDirectory = Path.GetDirectoryName(preserve.PreviousSaveFile);
-			}
-			saveFileDialog.Filter = Logic.tr("Log file(*.log)|*.log|All files|*.*");
-			saveFileDialog.Title = Logic.tr("Save log file as");
-			if (saveFileDialog.ShowDialog(this) == DialogResult.OK)
-			{
-				preserve.PreviousSaveFile = saveFileDialog.FileName;
-				SaveAsLogFile(saveFileDialog.FileName);
+				preserve.PreviousSaveFile = file;
+				SaveAsLogFile(file);
 			}
 		}
 
