@@ -37,12 +37,21 @@ namespace SentinelGuard
 
         /// <summary>
         /// Cancel the in-flight ping first, so its completion callback fires as Cancelled and wakes
-        /// the worker blocked in SinglePingExecuter. Cancelling the tokens then ends any Task.Delay
-        /// wait, and switching to VIEWING makes every loop exit at its next state check.
+        /// the worker blocked in SinglePingExecuter. Under Mono the cancel throws once the send has
+        /// completed but MainSender is still set; there is nothing to cancel then. Cancelling the
+        /// tokens then ends any Task.Delay wait, and switching to VIEWING makes every loop exit at
+        /// its next state check.
         /// </summary>
         public void StopExecuter()
         {
-            MainSender?.SendAsyncCancel();
+            try
+            {
+                MainSender?.SendAsyncCancel();
+            }
+            catch (InvalidOperationException ex)
+            {
+                DebugLog(ex.Message);
+            }
             if (PingingToken != null)
             {
                 PingingToken.Cancel();

@@ -22,19 +22,25 @@ namespace SentinelGuard.Tests
         }
 
         [Fact]
-        public void AnNGReportShowsAPopupThatClosesItself()
+        public void NGReportsShowReadablePopupsThatCloseThemselves()
         {
             using var window = new Window(data =>
             {
                 data.NGAlert.Popup = true;
                 data.NGAlert.PopupTime = 1000;
+                data.NGAlert.NoRepeat = false;
             });
             ReportFailure(window);
+            ReportFailure(window);
+            ReportFailure(window);
 
-            var popup = window.Dialog("FormPopup");
-            Assert.True(window.Do(() => popup.TopMost));
-            Assert.Equal(new[] { "localhost", "127.0.0.1", "Failure", "TimedOut" }, window.Do(() => popup.Controls[0].Text).Split('\n').Skip(1).Select(s => s.Trim()));
-            Window.Until(() => !window.OpenForms().Contains(popup), 10000);
+            var popups = window.OpenForms().Where(f => f.Name == "FormPopup").ToArray();
+            Assert.Equal(3, popups.Length);
+            Assert.True(window.Do(() => popups[0].TopMost));
+            Assert.Equal(new[] { "localhost", "127.0.0.1", "Failure", "TimedOut" }, window.Do(() => popups[0].Controls[0].Text).Split('\n').Skip(1).Select(s => s.Trim()));
+            var bounds = window.Do(() => popups.Select(p => p.Bounds).ToArray());
+            Assert.True(bounds[2].Bottom <= bounds[1].Top && bounds[1].Bottom <= bounds[0].Top, string.Join(" ", bounds));
+            Window.Until(() => !window.OpenForms().Intersect(popups).Any(), 10000);
         }
 
         [Fact]
@@ -61,6 +67,22 @@ namespace SentinelGuard.Tests
             Window.Until(() => !window.OpenForms().Contains(dialog));
             var alert = window.Settings().Data.NGAlert;
             Assert.Equal((2000, 3, false), (alert.PopupTime, alert.UntilCounter, alert.NoRepeat));
+        }
+
+        [Fact]
+        public void PlayingAMissingSoundFileIsLoggedAndKeepsTheDialogOpen()
+        {
+            var missing = Path.Combine(Window.Root, "missing.wav");
+            using var window = new Window(data => data.NGAlert.SoundFile = missing);
+            window.ClickLater("buttonNGAlert");
+            var dialog = window.Dialog("FormAlert");
+            window.Click("button1", dialog);
+
+            var log = Path.Combine(Window.Root, "config", window.Company, "SentinelGuard", "logs", "SentinelGuard.log");
+            Assert.Contains("missing.wav", File.ReadAllText(log));
+            Assert.Contains(dialog, window.OpenForms());
+            window.Click("buttonCancel", dialog);
+            Window.Until(() => !window.OpenForms().Contains(dialog));
         }
 
         /// <summary>

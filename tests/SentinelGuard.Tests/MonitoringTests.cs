@@ -1,4 +1,7 @@
+using System.Diagnostics;
+using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
@@ -37,19 +40,45 @@ namespace SentinelGuard.Tests
         }
 
         [Fact]
+        public void StopEndsBackToBackPasses()
+        {
+            using var window = new Window(data => { Window.TwoNodes(data); data.Monitoring.ExecutionIntervalMinutes = -1; });
+            window.Click("buttonStart");
+            Window.Until(() => window.Logic.GetRecordCount() >= 20);
+
+            window.Click("buttonStop");
+            Assert.Equal(EState.VIEWING, window.Logic.State);
+            // The ping that was in flight may still be stored.
+            Thread.Sleep(500);
+            var count = window.Logic.GetRecordCount();
+            Thread.Sleep(500);
+            Assert.Equal(count, window.Logic.GetRecordCount());
+        }
+
+        [Fact]
         public void StartupOptionsMinimizeTheWindowAndStartMonitoring()
         {
-            using var window = new Window(data =>
+            // Only a window manager keeps a window minimized, so one runs for this test.
+            var started = Path.Combine(Window.Root, "openbox.started");
+            using var openbox = Process.Start("openbox", $"--sm-disable --startup \"touch '{started}'\"");
+            try
             {
-                Window.TwoNodes(data);
-                data.Monitoring.StartAtStartup = true;
-                data.Monitoring.MinimizeAtStartup = true;
-            });
-            Window.Until(() => window.Logic.State == EState.VIEWING);
-            Assert.Equal(2, window.Rows().Length);
-            // Without a window manager the X server cannot keep a window minimized, so the state is
-            // read when the window is first shown.
-            Assert.Equal(FormWindowState.Minimized, window.StateWhenShown);
+                Window.Until(() => File.Exists(started));
+                using var window = new Window(data =>
+                {
+                    Window.TwoNodes(data);
+                    data.Monitoring.StartAtStartup = true;
+                    data.Monitoring.MinimizeAtStartup = true;
+                });
+                Window.Until(() => window.Logic.State == EState.VIEWING);
+                Assert.Equal(2, window.Rows().Length);
+                Window.Until(() => window.Do(() => window.Form.WindowState) == FormWindowState.Minimized);
+            }
+            finally
+            {
+                openbox.Kill();
+                openbox.WaitForExit();
+            }
         }
 
         private static void Range(Window window, string first, string last)

@@ -24,7 +24,6 @@ namespace SentinelGuard.Tests
         public string Folder { get; }
         public SentinelGuardLogic Logic { get; private set; }
         public FormMain Form { get; private set; }
-        public FormWindowState StateWhenShown { get; private set; }
         private readonly Thread UiThread;
 
         static Window()
@@ -62,11 +61,7 @@ namespace SentinelGuard.Tests
                 {
                     Logic = new SentinelGuardLogic(typeof(SentinelGuardLogic).Assembly, Company, "SentinelGuard");
                     Form = new FormMain(Logic);
-                    Form.Shown += (s, e) =>
-                    {
-                        StateWhenShown = Form.WindowState;
-                        loaded.Set();
-                    };
+                    Form.Shown += (s, e) => loaded.Set();
                     Application.Run(Form);
                 }
                 catch (Exception ex)

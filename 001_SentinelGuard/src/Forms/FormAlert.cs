@@ -181,12 +181,14 @@ namespace SentinelGuard.Forms
 		private void OnButtonSoundPlay(object sender, EventArgs e)
 		{
 			// A missing or unplayable file is only logged, so testing a sound never interrupts the
-			// dialog.
+			// dialog. Loaded first, so that a missing file fails here and not on the player's own
+			// thread.
 			try
 			{
 				if (!string.IsNullOrEmpty(editSoundFile.Text))
 				{
 					using SoundPlayer soundPlayer = new SoundPlayer(editSoundFile.Text);
+					soundPlayer.Load();
 					soundPlayer.Play();
 				}
 			}

@@ -138,13 +138,14 @@ namespace SentinelGuard
 			OnFormStateChanged(Logic.State);
 			RefreshList();
 			SecMonitoring monitoring = Logic.LocalSettings.Data.Monitoring;
+			// Both run once loading has finished: under Mono a window minimized inside Load comes
+			// up normal.
 			if (monitoring.MinimizeAtStartup)
 			{
-				WindowState = FormWindowState.Minimized;
+				BeginInvoke(new Action(() => WindowState = FormWindowState.Minimized));
 			}
 			if (monitoring.StartAtStartup)
 			{
-				// Runs once loading has finished.
 				BeginInvoke(new Action(() => OnButtonStart(this, EventArgs.Empty)));
 			}
 		}
@@ -370,8 +371,8 @@ namespace SentinelGuard
 		}
 
 		/// <summary>
-		/// A small top-most window at the corner of the screen that closes itself after the given
-		/// milliseconds.
+		/// A small top-most window at the corner of the screen, or above the popups still open, that
+		/// closes itself after the given milliseconds.
 		/// </summary>
 		private void ShowPopup(PingResultEventArg result, int milliseconds)
 		{
@@ -390,7 +391,8 @@ namespace SentinelGuard
 			popup.StartPosition = FormStartPosition.Manual;
 			popup.Size = new Size(320, 140);
 			Rectangle area = Screen.PrimaryScreen.WorkingArea;
-			popup.Location = new Point(area.Right - popup.Width, area.Bottom - popup.Height);
+			int bottom = Application.OpenForms.Cast<Form>().Where(f => f.Name == popup.Name).Select(f => f.Top).DefaultIfEmpty(area.Bottom).Min();
+			popup.Location = new Point(area.Right - popup.Width, bottom - popup.Height);
 			popup.Controls.Add(label);
 			timer.Interval = milliseconds;
 			timer.Tick += (s, a) => popup.Close();
