@@ -70,7 +70,8 @@ namespace Seal.STranslator
         }
 
         /// <summary>
-        /// Translates the texts of the form, of every control on it and of list columns.
+        /// Translates the texts of the form, of every control on it and of list columns, but not what
+        /// text boxes and lists hold, which is the user's.
         /// </summary>
         public void tr_controls(Form form)
         {
@@ -82,7 +83,7 @@ namespace Seal.STranslator
         {
             foreach (Control control in controls)
             {
-                control.Text = tr(control.Text);
+                if (!(control is TextBoxBase || control is ListControl)) control.Text = tr(control.Text);
                 if (control is ListView list)
                 {
                     foreach (ColumnHeader column in list.Columns) column.Text = tr(column.Text);

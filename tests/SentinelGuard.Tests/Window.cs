@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
+using Seal.STranslator;
 using SentinelGuard.Settings;
 using SsAppLogic;
 using Xunit;
@@ -37,9 +38,9 @@ namespace SentinelGuard.Tests
         }
 
         /// <summary>
-        /// Writes the settings file, with the given changes, then starts the program.
+        /// Writes the settings files, with the given changes and locale, then starts the program.
         /// </summary>
-        public Window(Action<LocalSetting> configure = null)
+        public Window(Action<LocalSetting> configure = null, ELocale locale = ELocale.English)
         {
             Company = "Company" + Interlocked.Increment(ref Count);
             Folder = Directory.CreateDirectory(Path.Combine(Root, Company)).FullName;
@@ -52,6 +53,9 @@ namespace SentinelGuard.Tests
             data.NGAlert.Popup = false;
             configure?.Invoke(data);
             Assert.True(settings.Write());
+            var app = new AppLocalSettings<AppLocalSetting>(Path.Combine(Path.GetDirectoryName(settings.FileName), "app.local"));
+            app.Data.Option.Locale = locale;
+            Assert.True(app.Write());
 
             var loaded = new ManualResetEventSlim();
             Exception failure = null;
