@@ -99,7 +99,9 @@ namespace SentinelGuard
             this.CurrentState = src.CurrentState;
             this.ExecCount = src.ExecCount;
             this.OkCount = src.OkCount;
+            this.OkConsecutive = src.OkConsecutive;
             this.NgCount = src.NgCount;
+            this.NgConsecutive = src.NgConsecutive;
             this.OkNotified = src.OkNotified;
             this.NgNotified = src.NgNotified;
             this.Saved = src.Saved;

@@ -64,11 +64,11 @@ namespace SentinelGuard {
                 uint lcid = getLcid();
                 IncludeTranslationResource(lcid, AppAssembly, $"SentinelGuard.Files.SentinelGuard.xml");
 
-                // The per-user folder sits at the root of C:, named by FileNode.
-                UserDataPath = Path.Combine("C:\\", FileNode);
-                if (!Directory.Exists(UserDataPath)) Directory.CreateDirectory(UserDataPath);
-
+                // The per-user folder is the application-data folder, named by FileNode. The
+                // settings are loaded even if the folder cannot be made.
+                UserDataPath = DataPath;
                 SetLoacalSettings();
+                if (!Directory.Exists(UserDataPath)) Directory.CreateDirectory(UserDataPath);
             } catch (Exception ex) {
                 LocalLog.WriteLine(ex.Message);
             }
@@ -272,11 +272,10 @@ namespace SentinelGuard {
             int lines = 0;
             try {
                 Int64 count = GetRecordCount();
+                var progress = 1;
+                MainForm.Invoke(OnFormProgress, new object[] { 1, 100 });
 
                 while (true) {
-                    var progress = 1;
-                    MainForm.Invoke(OnFormProgress, new object[] { 1, 100 });
-
                     var param = new Hashtable() {
                         { "@limit", 100 },
                         { "@offset", offset }
@@ -338,11 +337,10 @@ namespace SentinelGuard {
             int lines = 0;
             try {
                 Int64 count = GetRecordCount();
+                var progress = 1;
+                MainForm.Invoke(OnFormProgress, new object[] { 1, 100 });
 
                 while (true) {
-                    var progress = 1;
-                    MainForm.Invoke(OnFormProgress, new object[] { 1, 100 });
-
                     var param = new Hashtable() {
                         { "@limit", 100 },
                         { "@offset", offset }
@@ -382,9 +380,10 @@ namespace SentinelGuard {
                 // Shell execute lets the file be a document or script opened through its
                 // association.
                 oStartInfo.UseShellExecute = true;
-                System.Diagnostics.Process Proc = new System.Diagnostics.Process();
-                Proc.StartInfo = oStartInfo;
-                Proc.Start();
+                using (System.Diagnostics.Process Proc = new System.Diagnostics.Process()) {
+                    Proc.StartInfo = oStartInfo;
+                    Proc.Start();
+                }
             } catch (Exception ex) {
                 ErrorLog(ex.Message);
             }

@@ -36,14 +36,15 @@ namespace SentinelGuard
         internal List<PingTarget> RangeTargets { get; set; }
 
         /// <summary>
-        /// Cancel the in-flight ping first, so its completion callback fires as Cancelled and wakes
-        /// the worker blocked in SinglePingExecuter. Under Mono the cancel throws once the send has
-        /// completed but MainSender is still set; there is nothing to cancel then. Cancelling the
-        /// tokens then ends any Task.Delay wait, and switching to VIEWING makes every loop exit at
-        /// its next state check.
+        /// Switch to VIEWING first, so every loop exits at its next state check, even one that a
+        /// cancel below wakes at once. Then cancel the in-flight ping, so its completion callback
+        /// fires as Cancelled and wakes the worker blocked in SinglePingExecuter. Under Mono the
+        /// cancel throws once the send has completed but MainSender is still set or disposed;
+        /// there is nothing to cancel then. Cancelling the tokens then ends any Task.Delay wait.
         /// </summary>
         public void StopExecuter()
         {
+            State = EState.VIEWING;
             try
             {
                 MainSender?.SendAsyncCancel();
@@ -62,7 +63,6 @@ namespace SentinelGuard
                 MonitoringToken.Cancel();
                 MonitoringToken = null;
             }
-            State = EState.VIEWING;
         }
 
         /// <summary>
@@ -161,7 +161,7 @@ namespace SentinelGuard
         {
             foreach (var pt in ping_targets)
             {
-                if (!string.IsNullOrEmpty(pt.TargetNode.IpAddress) &&
+                if (!string.IsNullOrEmpty(pt.TargetNode?.IpAddress) &&
                     pt.TargetNode.IpAddress == ip_address) return pt;
                 if (pt.IpAddress.ToString() == ip_address) return pt;
             }
@@ -402,8 +402,7 @@ namespace SentinelGuard
 
         /// <summary>
         /// Blocks a pool thread until PingCompletedCallback sets Waiter. MainSender is published so
-        /// StopExecuter can cancel the send. ExecCount is raised here and again in PingResult for
-        /// the same ping.
+        /// StopExecuter can cancel the send. ExecCount is raised once, in PingResult.
         /// </summary>
         void SinglePingExecuter(PingTarget target, int buffer_size, int timeout, int ttl, bool dont_fragment)
         {
@@ -414,10 +413,11 @@ namespace SentinelGuard
                 MainSender.PingCompleted += new PingCompletedEventHandler(PingCompletedCallback);
                 byte[] buffer = new byte[buffer_size];
                 PingOptions options = new PingOptions(ttl, dont_fragment);
-                target.ExecCount++;
                 MainSender.SendAsync(target.IpAddress, timeout, buffer, options, target);
                 target.Waiter.WaitOne();
+                target.Waiter.Dispose();
                 target.Waiter = null;
+                MainSender.Dispose();
                 MainSender = null;
             }
             catch (Exception ex)

@@ -491,6 +491,7 @@ namespace SsAppLogic
 								if (this.LanguageTranslator == null)
 								{
 									this.LanguageTranslator = new XmlTranslator(sr_text);
+									result = true;
 								}
 								else
 								{

@@ -213,9 +213,9 @@ namespace SsDatabase
                 if (max_rows < count)
                 {
                     int compaction_id = -1;
-                    // Example: count 1001, max_rows 1000, min_rows 800 gives offset 200, so the
-                    // 201st-lowest id is found and the 200 rows below it are deleted, leaving 801.
-                    int compaction_offs = max_rows - min_rows;
+                    // Example: count 1001, max_rows 1000, min_rows 800 gives offset 201, so the
+                    // 202nd-lowest id is found and the 201 rows below it are deleted, leaving 800.
+                    int compaction_offs = (int)(count - min_rows);
                     sql = $"select id from {table} order by id limit 1 offset {compaction_offs}";
                     // Only the first row is read; the break disposes the reader and command.
                     foreach (SQLiteDataReader row in ExecuteQuery(sql))

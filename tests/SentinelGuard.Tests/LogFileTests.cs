@@ -9,11 +9,11 @@ namespace SentinelGuard.Tests
     public class LogFileTests
     {
         /// <summary>
-        /// The lines of the one log file that the node's FileNode names.
+        /// The lines of the one log file in the folder that the node's FileNode names.
         /// </summary>
-        private static string[] NodeLog(Window window, string fileNode)
+        private static string[] NodeLog(string folder, string fileNode)
         {
-            return File.ReadAllLines(Directory.GetFiles(window.Folder, fileNode + "-*.log").Single());
+            return File.ReadAllLines(Directory.GetFiles(folder, fileNode + "-*.log").Single());
         }
 
         private static string Message(Window window)
@@ -31,21 +31,27 @@ namespace SentinelGuard.Tests
             });
             window.Run();
 
-            Assert.Contains(",localhost,127.0.0.1,Success,first,", NodeLog(window, "nodeA").Single());
-            Assert.Contains(",,127.0.0.2,Success,second,", NodeLog(window, "nodeB").Single());
+            Assert.Contains(",localhost,127.0.0.1,Success,first,", NodeLog(window.Folder, "nodeA").Single());
+            Assert.Contains(",,127.0.0.2,Success,second,", NodeLog(window.Folder, "nodeB").Single());
         }
 
         [Fact]
         public void SaveWritesTheRowsOfEachNodeToItsOwnFile()
         {
-            using var window = new Window(Window.TwoNodes);
+            // With no save folder in the settings, the files go to the user's own data folder.
+            using var window = new Window(data =>
+            {
+                Window.TwoNodes(data);
+                data.Preserve.SaveFolder = null;
+            });
             window.Run();
-            Assert.Empty(Directory.GetFiles(window.Folder));
+            var folder = Path.GetDirectoryName(window.Settings().FileName);
+            Assert.Empty(Directory.GetFiles(folder, "*.log"));
 
             window.Click("buttonSave");
             Window.Until(() => Message(window) == "2 lines were written.");
-            Assert.Contains(",127.0.0.1,Success,", NodeLog(window, "nodeA").Single());
-            Assert.Contains(",127.0.0.2,Success,", NodeLog(window, "nodeB").Single());
+            Assert.Contains(",127.0.0.1,Success,", NodeLog(folder, "nodeA").Single());
+            Assert.Contains(",127.0.0.2,Success,", NodeLog(folder, "nodeB").Single());
         }
 
         [Fact]
@@ -118,8 +124,16 @@ namespace SentinelGuard.Tests
             using var window = new Window(data => data.General.Keywords = "alpha\tbeta");
             Assert.Equal(new[] { "alpha", "beta" }, window.Do(() => window.Find<ListBox>("listKeywords").Items.Cast<string>().ToArray()));
             window.Do(() => window.Find<ListBox>("listKeywords").Items.Add("gamma"));
+
+            // Keywords are compared ignoring case, yet an entry's own case can be changed.
+            window.Do(() => window.Find<ListBox>("listKeywords").SelectedIndex = 1);
+            window.ClickLater("buttonEdit");
+            var edit = window.Dialog("FormSingleEdit");
+            window.Do(() => window.Find<TextBox>("editWord", edit).Text = "Beta");
+            window.Click("buttonOk", edit);
+            Window.Until(() => window.Do(() => window.Find<ListBox>("listKeywords").Items.Contains("Beta")));
             window.Dispose();
-            Assert.Equal("alpha\tbeta\tgamma", window.Settings().Data.General.Keywords);
+            Assert.Equal("alpha\tBeta\tgamma", window.Settings().Data.General.Keywords);
         }
     }
 }

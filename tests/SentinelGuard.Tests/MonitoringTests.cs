@@ -37,6 +37,9 @@ namespace SentinelGuard.Tests
             Assert.Equal(EState.VIEWING, window.Logic.State);
             Assert.True(window.Do(() => window.Find<Button>("buttonStart").Enabled && !window.Find<Button>("buttonStop").Enabled));
             Assert.Equal("VIEWING", window.Do(() => window.Find<Label>("labelState").Text));
+            // Cutting the wait short starts no further pass.
+            Thread.Sleep(500);
+            Assert.Equal(2, window.Logic.GetRecordCount());
         }
 
         [Fact]
@@ -98,6 +101,7 @@ namespace SentinelGuard.Tests
             window.Run("buttonRange");
 
             Assert.Equal(new[] { "127.0.0.1", "127.0.0.2", "127.0.0.3" }, window.Rows().Select(r => r[3]));
+            Assert.Same(window.Logic.RangeTargets[1], window.Logic.FindPingTarget(window.Logic.RangeTargets, "127.0.0.2"));
             window.Dispose();
             var general = window.Settings().Data.General;
             Assert.Equal((0x7F000001u, 0x7F000003u), (general.RangeStartIp, general.RangeEndIp));

@@ -25,8 +25,8 @@ namespace SentinelGuard.Tests
             Assert.Equal(10L, database.ExecuteScalar("SELECT COUNT(*) FROM pings"));
 
             database.Compaction("pings", 4, 8);
-            Assert.Equal(6L, database.ExecuteScalar("SELECT COUNT(*) FROM pings"));
-            Assert.Equal(5L, database.ExecuteScalar("SELECT MIN(id) FROM pings"));
+            Assert.Equal(4L, database.ExecuteScalar("SELECT COUNT(*) FROM pings"));
+            Assert.Equal(7L, database.ExecuteScalar("SELECT MIN(id) FROM pings"));
             Assert.Equal(("pings", 4), (events[0].Table, events[0].Rows));
         }
 

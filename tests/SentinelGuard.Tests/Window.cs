@@ -29,7 +29,7 @@ namespace SentinelGuard.Tests
 
         static Window()
         {
-            // The application-data folders and the program's "C:\" folder land under Root.
+            // The application-data folders, which hold the program's data folder, land under Root.
             Directory.CreateDirectory(Root);
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Root, "config"));
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Root, "data"));

@@ -86,7 +86,8 @@ namespace SsAppLogic.Forms
                 if (form.ShowDialog() == DialogResult.OK)
                 {
                     string word = form.Word;
-                    if (checkToken(word))
+                    // The entry is no duplicate of itself, so changing only its case is taken.
+                    if (string.Compare((string)listBox.Items[index], word, IgnoreCase) == 0 || checkToken(word))
                     {
                         // Replacing in place keeps the token at its position in the list.
                         listBox.Items[index] = word;
