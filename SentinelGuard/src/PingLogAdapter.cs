@@ -1,13 +1,4 @@
-using SsAppLogic;
-using Seal;
-using SsDatabase;
-using System.Net.Mail;
-using System.Net.NetworkInformation;
-using System.Security.Principal;
-using System.Windows.Forms;
 using Seal.Slogger;
-using SsSettings;
-using System.Runtime.InteropServices.WindowsRuntime;
 
 
 namespace SentinelGuard

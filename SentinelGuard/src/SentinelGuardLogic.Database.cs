@@ -3,10 +3,8 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Data.SQLite;
-using System.Linq;
 using SsDatabase;
 using System.IO;
-using System.Windows.Forms;
 
 namespace SentinelGuard {
     public partial class SentinelGuardLogic : LicensedAppLogic {

@@ -5,14 +5,12 @@ using Sealed;
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Net;
 using System.Reflection;
 using System.Windows.Forms;
 using Seal.General;
 using System.Collections;
 using System.Net.Mail;
-using SsDatabase;
 
 namespace SentinelGuard {
     public partial class SentinelGuardLogic : LicensedAppLogic {

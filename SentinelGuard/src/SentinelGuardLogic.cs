@@ -1,11 +1,8 @@
-using Sealed;
 using Seal.General;
-using Seal.Slogger;
 using SentinelGuard.Settings;
 using SsAppLogic;
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Net;
 using System.Net.NetworkInformation;
 using System.Threading;

@@ -1,10 +1,7 @@
 using SsAppLogic;
-using SentinelGuard.Settings;
-using SsSettings;
 
 using System.Collections.Generic;
 using System.Reflection;
-using System.Windows.Forms;
 
 namespace SentinelGuard
 {

@@ -1,6 +1,4 @@
-using SsSettings;
 using System;
-using System.Xml.Serialization;
 
 namespace SsAppLogic
 {

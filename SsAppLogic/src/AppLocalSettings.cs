@@ -1,6 +1,4 @@
 using SsSettings;
-using System.Windows.Forms;
-using System.Xml.Serialization;
 
 namespace SsAppLogic
 {

@@ -1,8 +1,6 @@
-using Seal.General;
 using Seal.Slogger;
 using Seal.STranslator;
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Reflection;
 using System.Runtime.CompilerServices;
