@@ -24,9 +24,9 @@ namespace Seal.Slogger
         /// <summary>
         /// Formats one line: time, level and caller before the message.
         /// </summary>
-        public virtual string buildMessage(string msg, ELogLevel lebel = default(ELogLevel), string callerMemberName = "", string callerFilePath = "", int callerLineNumber = 0)
+        public virtual string buildMessage(string msg, ELogLevel level = default(ELogLevel), string callerMemberName = "", string callerFilePath = "", int callerLineNumber = 0)
         {
-            return $"{DateTime.Now:yyyy/MM/dd HH:mm:ss.fff}\t{lebel}\t{Path.GetFileName(callerFilePath)}({callerLineNumber}) {callerMemberName}\t{msg}";
+            return $"{DateTime.Now:yyyy/MM/dd HH:mm:ss.fff}\t{level}\t{Path.GetFileName(callerFilePath)}({callerLineNumber}) {callerMemberName}\t{msg}";
         }
 
         public abstract bool write(string line);

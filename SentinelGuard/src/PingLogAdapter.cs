@@ -10,6 +10,6 @@ namespace SentinelGuard
     internal class PingLogAdapter : SscLimitLogFileAdapter
     {
         public PingLogAdapter(string filename, long min_size, long max_size) : base(filename, min_size, max_size) { }
-        public override string buildMessage(string msg, ELogLevel lebel = default(ELogLevel), string callerMemberName = "", string callerFilePath = "", int callerLineNumber = 0) { return msg; }
+        public override string buildMessage(string msg, ELogLevel level = default(ELogLevel), string callerMemberName = "", string callerFilePath = "", int callerLineNumber = 0) { return msg; }
     }
 }

@@ -9,7 +9,6 @@ using System.IO;
 namespace SentinelGuard {
     public partial class SentinelGuardLogic : LicensedAppLogic {
         internal static string PingRecordFields = "id,exec_time,domain,ip_address,note,result,message";
-        private static string sql = $"select {PingRecordFields} from pings where id=@id limit 1";
 
         internal SsSQLite SDatabase { get; set; } = null;
 
@@ -19,7 +18,7 @@ namespace SentinelGuard {
         /// ":memory:" keeps the database only for the life of the process. Failures are logged and
         /// leave SDatabase possibly unconnected.
         /// </summary>
-        private void InisializeDatabase() {
+        private void InitializeDatabase() {
             try {
                 String filename;
                 if (LocalSettings.Data.General.OnMemoryDatabase) {

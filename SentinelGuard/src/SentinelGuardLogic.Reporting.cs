@@ -45,7 +45,7 @@ namespace SentinelGuard {
         public static IsEMail EmailChecker { get; } = new IsEMail();
 
         #endregion Properties & Events
-        #region Instanciations
+        #region Instantiations
 
         public static string UserDataPath { get; private set; }
 
@@ -65,7 +65,7 @@ namespace SentinelGuard {
                 // The per-user folder is the application-data folder, named by FileNode. The
                 // settings are loaded even if the folder cannot be made.
                 UserDataPath = DataPath;
-                SetLoacalSettings();
+                SetLocalSettings();
                 if (!Directory.Exists(UserDataPath)) Directory.CreateDirectory(UserDataPath);
             } catch (Exception ex) {
                 LocalLog.WriteLine(ex.Message);
@@ -76,7 +76,7 @@ namespace SentinelGuard {
         /// On first run there is no settings file, so both mail templates default to the bundled
         /// template and the file is written at once.
         /// </summary>
-        private void SetLoacalSettings() {
+        private void SetLocalSettings() {
             var local_filename = Path.Combine(DataPath, $"{FileNode}.local");
             var local_file_exists = File.Exists(local_filename);
             LocalSettings = new LocalSettings(local_filename);
@@ -96,7 +96,7 @@ namespace SentinelGuard {
             base.afterInitializedLogic();
             // The database is opened before the ping handlers are attached, so the first result
             // already has a table to go into.
-            InisializeDatabase();
+            InitializeDatabase();
 
             // Chain: OnPingResult -> PingResult -> OnPingLog (store every result) and, when
             // allowed, OnPingReport (alerts).
@@ -109,7 +109,7 @@ namespace SentinelGuard {
             DebugLog("License information changed.");
             MainForm?.Invoke(OnFormStateChanged, new object[] { _State });
         }
-        #endregion Instanciations
+        #endregion Instantiations
         #region Ping Report
 
         private void PingLog(object sender, PingResultEventArg e) {
@@ -163,13 +163,13 @@ namespace SentinelGuard {
                 mail_body = File.ReadAllText(template);
 
                 PingTarget target = e.Target;
-                TargetNode tanode = target?.TargetNode;
+                TargetNode target_node = target?.TargetNode;
 
                 mail_body = mail_body.Replace("%TIME%", e.DateTime.ToString());
-                mail_body = mail_body.Replace("%DOMAIN%", (tanode == null) ? "" : tanode.Domain);
+                mail_body = mail_body.Replace("%DOMAIN%", (target_node == null) ? "" : target_node.Domain);
                 mail_body = mail_body.Replace("%IP%", (target == null) ? "" : target.IpAddress.ToString());
                 mail_body = mail_body.Replace("%STATUS%", e.Result.ToString());
-                mail_body = mail_body.Replace("%NOTE%", (tanode == null) ? "" : tanode.Note);
+                mail_body = mail_body.Replace("%NOTE%", (target_node == null) ? "" : target_node.Note);
                 mail_body = mail_body.Replace("%MESSAGE%", e.Message);
             } catch (Exception ex) {
                 ErrorLog(ex.Message);
@@ -234,7 +234,7 @@ namespace SentinelGuard {
 
                 foreach (string line in logger.readLines()) {
                     lines++;
-                    progressed += (line.Length + 2); // Conter CR+LF
+                    progressed += (line.Length + 2); // Counts CR+LF
                     int progress_new = (int)(((double)progressed / (double)length) * 100);
                     if (progress < progress_new) {
                         progress = progress_new;

@@ -93,10 +93,10 @@ namespace SentinelGuard
                     // OkCount == OkConsecutive == 1 only on the very first result, and only if it
                     // is a success. That first "up" is swallowed but marked as notified, so
                     // NoRepeat also silences the successes that follow.
-                    ping_target.OkNotified = true; // Masqurade as notified
+                    ping_target.OkNotified = true; // Masquerade as notified
                     return;
                 }
-                // Not required to repeate alert
+                // Not required to repeat alert
                 if (success_setting.NoRepeat && ping_target.OkNotified)
                 {
                     // Already reported. Not required to repeat
@@ -132,7 +132,7 @@ namespace SentinelGuard
                     ping_target.NgConsecutive == failure_setting.UntilCounter)
                 {
                     // No alert for initial NG
-                    ping_target.NgNotified = true; // Masqurade as notified
+                    ping_target.NgNotified = true; // Masquerade as notified
                     return;
                 }
                 if (failure_setting.NoRepeat && ping_target.NgNotified)
@@ -248,7 +248,7 @@ namespace SentinelGuard
                     else
                     if (0 < exec_interval)
                     {
-                        // Repeeated Ping
+                        // Repeated Ping
                         try
                         {
                             // A fresh token per wait, kept in a field so StopExecuter can cancel
@@ -345,11 +345,11 @@ namespace SentinelGuard
                 return ping_targets;
             }
 
-            // Conver from byte to UInt32
-            var ipaddr = new IPAddress(start_ip);
-            var uipaddr = new IPAddress(end_ip);
-            var ibegin = Net.IPAddresToUInt32(ipaddr);
-            var iend = Net.IPAddresToUInt32(uipaddr);
+            // Convert from byte to UInt32
+            var start_address = new IPAddress(start_ip);
+            var end_address = new IPAddress(end_ip);
+            var ibegin = Net.IPAddresToUInt32(start_address);
+            var iend = Net.IPAddresToUInt32(end_address);
             if (iend - ibegin > 4096) throw new ArgumentOutOfRangeException("uend", "Address range must be less than 4096");
             for (var i = ibegin; i <= iend; i++)
             {

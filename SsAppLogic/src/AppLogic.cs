@@ -204,8 +204,7 @@ namespace SsAppLogic
 				{
 					// Lazily reads and caches the assembly version. setVersion usually fills it
 					// first.
-					AssemblyName aa = AppAssembly.GetName();
-					_CurrentVersion = aa.Version;
+					_CurrentVersion = AppAssembly.GetName().Version;
 				}
 				catch
 				{
@@ -347,7 +346,7 @@ namespace SsAppLogic
 		}
 
 		/// <summary>
-		/// Buld the Log file path and names
+		/// Build the log file path and names
 		/// </summary>
     private void setLogger (int min_size, int max_size)
     {
@@ -405,11 +404,11 @@ namespace SsAppLogic
 			}
 		}
 
-		public void SetLocale(ELocale level)
+		public void SetLocale(ELocale locale)
 		{
 			if (AppLocalSettings!=null)
 			{
-				AppLocalSettings.Data.Option.Locale = level;
+				AppLocalSettings.Data.Option.Locale = locale;
 				AppLocalSettings.Write();
 			}
 		}

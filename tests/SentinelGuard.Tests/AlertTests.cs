@@ -76,7 +76,7 @@ namespace SentinelGuard.Tests
             using var window = new Window(data => data.NGAlert.SoundFile = missing);
             window.ClickLater("buttonNGAlert");
             var dialog = window.Dialog("FormAlert");
-            window.Click("button1", dialog);
+            window.Click("buttonSoundPlay", dialog);
 
             var log = Path.Combine(Window.Root, "config", window.Company, "SentinelGuard", "logs", "SentinelGuard.log");
             Assert.Contains("missing.wav", File.ReadAllText(log));

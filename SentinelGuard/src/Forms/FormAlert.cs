@@ -30,7 +30,7 @@ namespace SentinelGuard.Forms
 
 		private TextBox editPopupTime;
 
-		private Label label2;
+		private Label labelMilliseconds;
 
 		private TableLayoutPanel tableLayoutPanel3;
 
@@ -86,7 +86,7 @@ namespace SentinelGuard.Forms
 
 		private Button buttonCancel;
 
-		private Button button1;
+		private Button buttonSoundPlay;
 
 		private TableLayoutPanel tableLayoutPanel9;
 
@@ -157,13 +157,13 @@ namespace SentinelGuard.Forms
 			OpenFileDialog openFileDialog = new OpenFileDialog();
 			// With no file chosen yet, browsing starts at the drive root. Otherwise it starts in
 			// the chosen file's folder.
-			string text = "C:\\";
+			string folder = "C:\\";
 			openFileDialog.FileName = editSoundFile.Text;
 			if (!string.IsNullOrEmpty(openFileDialog.FileName))
 			{
-				text = Path.GetDirectoryName(openFileDialog.FileName);
+				folder = Path.GetDirectoryName(openFileDialog.FileName);
 			}
-			openFileDialog.InitialDirectory = text;
+			openFileDialog.InitialDirectory = folder;
 			openFileDialog.Filter = Logic.tr("WAV file(*.wav)|*.wav|All files|*.*");
 			openFileDialog.FilterIndex = 1;
 			openFileDialog.Title = Logic.tr("Select sound file");
@@ -223,10 +223,9 @@ namespace SentinelGuard.Forms
 		private void OnButtonWorkFolder(object sender, EventArgs e)
 		{
 			FolderBrowserDialog folderBrowserDialog = new FolderBrowserDialog();
-			string text = editWorkFolder.Text;
 			folderBrowserDialog.Description = Logic.tr("Specify the working folder");
 			folderBrowserDialog.RootFolder = Environment.SpecialFolder.MyComputer;
-			folderBrowserDialog.SelectedPath = text;
+			folderBrowserDialog.SelectedPath = editWorkFolder.Text;
 			folderBrowserDialog.ShowNewFolderButton = true;
 			if (folderBrowserDialog.ShowDialog(this) == DialogResult.OK)
 			{
@@ -326,13 +325,13 @@ namespace SentinelGuard.Forms
 			cbPopup = new System.Windows.Forms.CheckBox();
 			labelPopupTime = new System.Windows.Forms.Label();
 			editPopupTime = new System.Windows.Forms.TextBox();
-			label2 = new System.Windows.Forms.Label();
+			labelMilliseconds = new System.Windows.Forms.Label();
 			tableLayoutPanel3 = new System.Windows.Forms.TableLayoutPanel();
 			cbSound = new System.Windows.Forms.CheckBox();
 			labelSoundFile = new System.Windows.Forms.Label();
 			editSoundFile = new System.Windows.Forms.TextBox();
 			buttonSoundFile = new System.Windows.Forms.Button();
-			button1 = new System.Windows.Forms.Button();
+			buttonSoundPlay = new System.Windows.Forms.Button();
 			tableLayoutPanel4 = new System.Windows.Forms.TableLayoutPanel();
 			labelMailAddress = new System.Windows.Forms.Label();
 			cbSendMail = new System.Windows.Forms.CheckBox();
@@ -403,7 +402,7 @@ namespace SentinelGuard.Forms
 			tableLayoutPanel2.Controls.Add(cbPopup, 0, 0);
 			tableLayoutPanel2.Controls.Add(labelPopupTime, 1, 0);
 			tableLayoutPanel2.Controls.Add(editPopupTime, 2, 0);
-			tableLayoutPanel2.Controls.Add(label2, 3, 0);
+			tableLayoutPanel2.Controls.Add(labelMilliseconds, 3, 0);
 			tableLayoutPanel2.Dock = System.Windows.Forms.DockStyle.Fill;
 			tableLayoutPanel2.Location = new System.Drawing.Point(0, 0);
 			tableLayoutPanel2.Margin = new System.Windows.Forms.Padding(0);
@@ -435,14 +434,14 @@ namespace SentinelGuard.Forms
 			editPopupTime.Size = new System.Drawing.Size(54, 19);
 			editPopupTime.TabIndex = 2;
 			editPopupTime.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
-			label2.AutoSize = true;
-			label2.Dock = System.Windows.Forms.DockStyle.Fill;
-			label2.Location = new System.Drawing.Point(303, 0);
-			label2.Name = "label2";
-			label2.Size = new System.Drawing.Size(74, 30);
-			label2.TabIndex = 3;
-			label2.Text = "milliseconds";
-			label2.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
+			labelMilliseconds.AutoSize = true;
+			labelMilliseconds.Dock = System.Windows.Forms.DockStyle.Fill;
+			labelMilliseconds.Location = new System.Drawing.Point(303, 0);
+			labelMilliseconds.Name = "labelMilliseconds";
+			labelMilliseconds.Size = new System.Drawing.Size(74, 30);
+			labelMilliseconds.TabIndex = 3;
+			labelMilliseconds.Text = "milliseconds";
+			labelMilliseconds.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
 			tableLayoutPanel3.ColumnCount = 5;
 			tableLayoutPanel3.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Absolute, 140f));
 			tableLayoutPanel3.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Absolute, 100f));
@@ -453,7 +452,7 @@ namespace SentinelGuard.Forms
 			tableLayoutPanel3.Controls.Add(labelSoundFile, 1, 0);
 			tableLayoutPanel3.Controls.Add(editSoundFile, 2, 0);
 			tableLayoutPanel3.Controls.Add(buttonSoundFile, 3, 0);
-			tableLayoutPanel3.Controls.Add(button1, 4, 0);
+			tableLayoutPanel3.Controls.Add(buttonSoundPlay, 4, 0);
 			tableLayoutPanel3.Dock = System.Windows.Forms.DockStyle.Fill;
 			tableLayoutPanel3.Location = new System.Drawing.Point(0, 30);
 			tableLayoutPanel3.Margin = new System.Windows.Forms.Padding(0);
@@ -494,13 +493,13 @@ namespace SentinelGuard.Forms
 			buttonSoundFile.Text = "...";
 			buttonSoundFile.UseVisualStyleBackColor = true;
 			buttonSoundFile.Click += OnButtonSoundFile;
-			button1.Location = new System.Drawing.Point(645, 3);
-			button1.Name = "button1";
-			button1.Size = new System.Drawing.Size(34, 23);
-			button1.TabIndex = 4;
-			button1.Text = "🔊";
-			button1.UseVisualStyleBackColor = true;
-			button1.Click += OnButtonSoundPlay;
+			buttonSoundPlay.Location = new System.Drawing.Point(645, 3);
+			buttonSoundPlay.Name = "buttonSoundPlay";
+			buttonSoundPlay.Size = new System.Drawing.Size(34, 23);
+			buttonSoundPlay.TabIndex = 4;
+			buttonSoundPlay.Text = "🔊";
+			buttonSoundPlay.UseVisualStyleBackColor = true;
+			buttonSoundPlay.Click += OnButtonSoundPlay;
 			tableLayoutPanel4.ColumnCount = 3;
 			tableLayoutPanel4.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Absolute, 140f));
 			tableLayoutPanel4.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Absolute, 100f));

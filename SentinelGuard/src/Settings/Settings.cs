@@ -330,8 +330,7 @@ namespace SentinelGuard.Settings
         }
         private void SetPassword(string value)
         {
-            string encryptedPasswwrd = Encrypter.EncryptString(value, "ENCRYPTION_KEY_PLACEHOLDER");
-            EncryptedPassword = encryptedPasswwrd;
+            EncryptedPassword = Encrypter.EncryptString(value, "ENCRYPTION_KEY_PLACEHOLDER");
         }
 
     }
