@@ -21,7 +21,7 @@ namespace SentinelGuard
             // 多重起動の確認
             if (Process.GetProcessesByName(Process.GetCurrentProcess().ProcessName).Length > 1)
             {
-                MessageBox.Show($"Duplicate this program cannot be launched.", $"Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("Duplicate this program cannot be launched.", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
             }
             Application.EnableVisualStyles();

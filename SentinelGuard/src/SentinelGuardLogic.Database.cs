@@ -24,10 +24,10 @@ namespace SentinelGuard {
                 if (LocalSettings.Data.General.OnMemoryDatabase) {
                     filename = ":memory:";
                 } else {
-                    filename = Path.Combine(LocalSettings.Data.General.DatabasePath, $"SentinelGuard.db");
+                    filename = Path.Combine(LocalSettings.Data.General.DatabasePath, "SentinelGuard.db");
                 }
                 SDatabase = new SsSQLite(filename, Logger);
-                SDatabase.OnTableCompaction += new SsDatabase.TableCompactionHandler(OnPingTableCompaction);
+                SDatabase.OnTableCompaction += OnPingTableCompaction;
                 SDatabase.Connect();
                 CreateDatabase();
             } catch (Exception ex) {
@@ -42,10 +42,9 @@ namespace SentinelGuard {
         }
 
         /// <summary>
-        /// {0} is the column list and {1} the where clause. The doubled braces in the interpolated
-        /// string become the literal placeholders used by string.Format.
+        /// {0} is the column list and {1} the where clause.
         /// </summary>
-        public static string FindSqlFormat = $"SELECT {{0}} FROM pings {{1}} order by id ";
+        public static string FindSqlFormat = "SELECT {0} FROM pings {1} order by id ";
 
         /// <summary>
         /// Indexes and the table are dropped on every start, so records never carry over between
@@ -74,11 +73,11 @@ namespace SentinelGuard {
                         "result VARCHAR(32) DEFAULT NULL," +
                         "message TEXT NULL)";                                  //for NULL check
                 SDatabase.ExecuteNonQuery(sql);
-                sql = $"CREATE INDEX ip_address_index on pings(ip_address)";
+                sql = "CREATE INDEX ip_address_index on pings(ip_address)";
                 SDatabase.ExecuteNonQuery(sql);
-                sql = $"CREATE INDEX note_index on pings(note)";
+                sql = "CREATE INDEX note_index on pings(note)";
                 SDatabase.ExecuteNonQuery(sql);
-                sql = $"CREATE INDEX result_index on pings(result)";
+                sql = "CREATE INDEX result_index on pings(result)";
                 SDatabase.ExecuteNonQuery(sql);
             } catch (Exception ex) {
                 ErrorLog(ex.Message);
@@ -86,7 +85,7 @@ namespace SentinelGuard {
         }
 
         public Int64 GetRecordCount() {
-            var sql = $"SELECT COUNT(*) FROM pings";
+            var sql = "SELECT COUNT(*) FROM pings";
             // The cast relies on SQLite returning COUNT(*) as a 64-bit integer.
             return (Int64)SDatabase.ExecuteScalar(sql);
         }

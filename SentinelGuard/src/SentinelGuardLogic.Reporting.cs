@@ -60,7 +60,7 @@ namespace SentinelGuard {
             try {
                 // Set Translation Tag
                 uint lcid = getLcid();
-                IncludeTranslationResource(lcid, AppAssembly, $"SentinelGuard.Files.SentinelGuard.xml");
+                IncludeTranslationResource(lcid, AppAssembly, "SentinelGuard.Files.SentinelGuard.xml");
 
                 // The per-user folder is the application-data folder, named by FileNode. The
                 // settings are loaded even if the folder cannot be made.
@@ -213,7 +213,7 @@ namespace SentinelGuard {
 
         internal void ClearCurrentLog() {
             // WHERE 1 matches every row.
-            var sql = $"DELETE FROM pings WHERE 1";
+            var sql = "DELETE FROM pings WHERE 1";
             SDatabase.ExecuteNonQuery(sql);
         }
         /// <summary>
@@ -235,7 +235,7 @@ namespace SentinelGuard {
                 foreach (string line in logger.readLines()) {
                     lines++;
                     progressed += (line.Length + 2); // Counts CR+LF
-                    int progress_new = (int)(((double)progressed / (double)length) * 100);
+                    int progress_new = (int)(((double)progressed / length) * 100);
                     if (progress < progress_new) {
                         progress = progress_new;
                         MainForm.Invoke(OnFormProgress, new object[] { progress, 100 });
@@ -298,7 +298,7 @@ namespace SentinelGuard {
                         }
                         PutPingRecord(record, target);
                         lines++;
-                        int progress_new = (int)(((double)lines / (double)count) * 100);
+                        int progress_new = (int)(((double)lines / count) * 100);
                         if (progress < progress_new) {
                             progress = progress_new;
                             MainForm.Invoke(OnFormProgress, new object[] { progress, 100 });
@@ -350,7 +350,7 @@ namespace SentinelGuard {
                     foreach (var record in records) {
                         PutPingRecord(record, target);
                         lines++;
-                        int progress_new = (int)(((double)lines / (double)count) * 100);
+                        int progress_new = (int)(((double)lines / count) * 100);
                         if (progress < progress_new) {
                             progress = progress_new;
                             MainForm.Invoke(OnFormProgress, new object[] { progress, 100 });

@@ -407,7 +407,7 @@ namespace SentinelGuard
             {
                 target.Waiter = new AutoResetEvent(false);
                 MainSender = new Ping();
-                MainSender.PingCompleted += new PingCompletedEventHandler(PingCompletedCallback);
+                MainSender.PingCompleted += PingCompletedCallback;
                 byte[] buffer = new byte[buffer_size];
                 PingOptions options = new PingOptions(ttl, dont_fragment);
                 MainSender.SendAsync(target.IpAddress, timeout, buffer, options, target);
